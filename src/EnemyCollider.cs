@@ -5,13 +5,13 @@ public class EnemyCollider : GameplayCollider
     public Enemy enemy_myEnemy;
 
     /// <summary>
-    /// Only colliders with a type deal hits, and only to untyped colliders of another master.
+    /// Only hit colliders deal hits, and only to BODY colliders of another master.
     /// </summary>
     public override void OnTriggerEnter(Collider collider)
     {
         GameplayCollider refCollider = collider.GetComponent<GameplayCollider>();
 
-        if (enum_type == COLLIDER_TYPE.NONE)
+        if (enum_type == COLLIDER_TYPE.BODY)
         {
             return;
         }
@@ -31,7 +31,7 @@ public class EnemyCollider : GameplayCollider
             return;
         }
 
-        if (refCollider.enum_type != COLLIDER_TYPE.NONE)
+        if (refCollider.enum_type != COLLIDER_TYPE.BODY)
         {
             return;
         }

@@ -113,7 +113,7 @@ public class GameplayCamera : MonoBehaviour
         }
 	}
     
-    public bool CheckObjecInside (Vector2 posi, float leftMargin, float rightMargin)
+    public bool CheckObjecInside (Vector2 posi, float leftMargin = 0f, float rightMargin = 0f)
     {
         bool b_return = false;
 

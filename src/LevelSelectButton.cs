@@ -47,10 +47,15 @@ public class LevelSelectButton : MonoBehaviour
             AdController.Instance.ResetCalls();
         }
 
-        // Button visibility follows the saved unlock flag, but the block below runs whatever that
-        // flag is, so b_unlocked ends up true for every button.
+        // Button visibility follows the saved unlock flag; only an unlocked level can be opened and
+        // shows its rating and number.
         Level savedLevel = Save.GetSavedLevel(enum_levelID);
         go_btn.SetActive(savedLevel.b_unlocked);
+        if (!savedLevel.b_unlocked)
+        {
+            spr_levelSprite.SetSprite(str_blocked);
+        }
+        else
         {
             b_unlocked = true;
 

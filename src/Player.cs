@@ -1187,6 +1187,8 @@ public class Player : DynamicObject
 	
 	private void ConfirmHit(GameObject other)
 	{
+		ShowSpark();
+
 		i_comboCount++;
 
 		PlaySound( SoundController.SFX.ENEMY_DEATH );

@@ -5,13 +5,13 @@ public class PlayerCollider : GameplayCollider
     public Player player_myPlayer;
 
     /// <summary>
-    /// A hit is only dealt by a collider with a type other than NONE, against a collider of type
-    /// NONE that belongs to a different master. Colliders without a master are ignored.
+    /// A hit is only dealt by a collider with a type other than BODY, against a collider of type
+    /// BODY that belongs to a different master. Colliders without a master are ignored.
     /// </summary>
     public override void OnTriggerEnter(Collider collider)
     {
         GameplayCollider gameplayCollider = collider.GetComponent<GameplayCollider>();
-        if (enum_type == COLLIDER_TYPE.NONE)
+        if (enum_type == COLLIDER_TYPE.BODY)
             return;
         if (gameplayCollider == null)
             return;
@@ -19,7 +19,7 @@ public class PlayerCollider : GameplayCollider
             return;
         if (gameplayCollider.go_master == go_master)
             return;
-        if (gameplayCollider.enum_type != COLLIDER_TYPE.NONE)
+        if (gameplayCollider.enum_type != COLLIDER_TYPE.BODY)
             return;
 
         if (gameplayCollider.CheckValidHit(this))

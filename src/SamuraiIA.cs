@@ -265,9 +265,8 @@ public class SamuraiIA : EnemyIA
                         {
                             if (b_flipOnVoidGround)
                             {
-                                // b_flipOnVoidGround is true here, so this always sets the
-                                // orientation to left (false), not a toggle.
-                                b_fixedOrientation = !b_flipOnVoidGround;
+                                // Turns round, so the enemy walks back from the ledge.
+                                b_fixedOrientation = !b_fixedOrientation;
 
                                 GenericInput.RightHolding = b_fixedOrientation;
 
@@ -339,9 +338,8 @@ public class SamuraiIA : EnemyIA
                         {
                             if (b_flipOnVoidGround)
                             {
-                                // As in FIXED_PLAYER_RUN, this sets the orientation to left every
-                                // time, not the reverse of the current one.
-                                b_fixedOrientation = !b_flipOnVoidGround;
+                                // As in FIXED_PLAYER_RUN, it turns round.
+                                b_fixedOrientation = !b_fixedOrientation;
 
                                 GenericInput.RightHolding = b_fixedOrientation;
 

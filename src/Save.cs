@@ -69,7 +69,7 @@ public class Save : MonoBehaviour {
     static public GameController.CONTROL_TYPE GetControllerType() {
         // Only the stored value 1 means swipe; any other stored value means buttons, and a missing
         // key means swipe.
-        GameController.CONTROL_TYPE cont = (PlayerPrefs.GetInt("SwipeControl", 1) == 1 ? GameController.CONTROL_TYPE.SWIPE : GameController.CONTROL_TYPE.BUTTON);
+        GameController.CONTROL_TYPE cont = (PlayerPrefs.GetInt("SwipeControl", 1) == 1 ? GameController.CONTROL_TYPE.SWIPE : GameController.CONTROL_TYPE.BUTTONS);
         return cont;
     }
 
@@ -191,14 +191,14 @@ public class Save : MonoBehaviour {
     }
 
     /// <summary>
-    /// Defaults to rating NONE and unlocked when the level is not stored, so a level with no saved
-    /// entry reads as playable.
+    /// Defaults to rating NONE and locked when the level is not stored; the title, the intro and
+    /// each win save the levels that are open.
     /// </summary>
     static public Level GetSavedLevel(Level.LEVEL_ID id) {
         Level lvl = new Level();
         lvl.enum_id = id;
         lvl.enum_rating = Level.RATING.NONE;
-        lvl.b_unlocked = true;
+        lvl.b_unlocked = false;
 
         string s_pref = PlayerPrefs.GetString("Levels", "NoLevel");
 

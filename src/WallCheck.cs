@@ -71,6 +71,10 @@ public class WallCheck : MonoBehaviour
 		{
 			player_myPlayer.DisableEnableAllCollision(false, collider);
 		}
+		if (enemy_myEnemy != null)
+		{
+			enemy_myEnemy.DisableEnableAllCollision(false, collider);
+		}
 		if (collider_other != null)
 		{
 			Physics.IgnoreCollision(collider_other, collider, false);
