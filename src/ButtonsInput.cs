@@ -20,50 +20,14 @@ public class ButtonsInput : BaseInput
 
     public override void CustomUpdate()
     {
-        GenericInput.LeftHolding = IsHolding(ui_left);
-        GenericInput.RightHolding = IsHolding(ui_right);
-        GenericInput.UpHolding = IsHolding(ui_up);
-        GenericInput.DownHolding = IsHolding(ui_down);
-        GenericInput.JumpHolding = IsHolding(ui_jump);
-        GenericInput.AttackHolding = IsHolding(ui_attack);
-        GenericInput.DragonPunchHolding = IsHolding(ui_dragonPunch);
-        GenericInput.StompHolding = IsHolding(ui_stomp);
-        GenericInput.DashHolding = IsHolding(ui_dash);
-
-        // save x axis direction
-
-        if (GenericInput.RightHolding)
-        {
-            GenericInput.XAxis = 1.0f;
-        }
-        else if (GenericInput.LeftHolding)
-        {
-            GenericInput.XAxis = -1.0f;
-        }
-        else
-        {
-            GenericInput.XAxis = 0.0f;
-        }
-
-        // save y axis direction
-
-        if (GenericInput.UpHolding)
-        {
-            GenericInput.YAxis = 1.0f;
-        }
-        else if (GenericInput.DownHolding)
-        {
-            GenericInput.YAxis = -1.0f;
-        }
-        else
-        {
-            GenericInput.YAxis = 0.0f;
-        }
-    }
-
-    // A button that is not set up is never held.
-    private bool IsHolding(tk2dUIItem item)
-    {
-        return item != null && item.IsPressed;
+        GenericInput.LeftHolding = ui_left.IsPressed;
+        GenericInput.RightHolding = ui_right.IsPressed;
+        GenericInput.UpHolding = ui_up.IsPressed;
+        GenericInput.DownHolding = ui_down.IsPressed;
+        GenericInput.JumpHolding = ui_jump.IsPressed;
+        GenericInput.AttackHolding = ui_attack.IsPressed;
+        GenericInput.DragonPunchHolding = ui_dragonPunch.IsPressed;
+        GenericInput.StompHolding = ui_stomp.IsPressed;
+        GenericInput.DashHolding = ui_dash.IsPressed;
     }
 }

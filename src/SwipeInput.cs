@@ -55,36 +55,6 @@ public class SwipeInput : BaseInput
         GenericInput.DashHolding = false;
 
         UpdateTouch();
-
-        // save x axis direction
-
-        if (GenericInput.RightHolding)
-        {
-            GenericInput.XAxis = 1.0f;
-        }
-        else if (GenericInput.LeftHolding)
-        {
-            GenericInput.XAxis = -1.0f;
-        }
-        else
-        {
-            GenericInput.XAxis = 0.0f;
-        }
-
-        // save y axis direction
-
-        if (GenericInput.UpHolding)
-        {
-            GenericInput.YAxis = 1.0f;
-        }
-        else if (GenericInput.DownHolding)
-        {
-            GenericInput.YAxis = -1.0f;
-        }
-        else
-        {
-            GenericInput.YAxis = 0.0f;
-        }
     }
 
     /// <summary>

@@ -52,13 +52,6 @@ public class TriggerCollider : MonoBehaviour
     {
         for (int i = list_contacts.Count - 1; i >= 0; i--)
         {
-            // A destroyed collider sends no exit; drop it here.
-            if (list_contacts[i] == null)
-            {
-                list_contacts.RemoveAt(i);
-                continue;
-            }
-
             if (!list_disabledColliders.Contains(list_contacts[i]))
             {
                 return list_contacts[i];

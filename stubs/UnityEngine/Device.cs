@@ -10,8 +10,7 @@ namespace UnityEngine
         Began,
         Moved,
         Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public struct Touch
@@ -66,8 +65,6 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width { get; internal set; } = 1280;
-
-        public static int height { get; internal set; } = 720;
     }
 
     public enum SystemLanguage
@@ -82,7 +79,7 @@ namespace UnityEngine
 
         public static SystemLanguage systemLanguage { get; internal set; }
 
-        public static int targetFrameRate { get; set; }
+        public static int targetFrameRate { internal get; set; }
 
         public static void OpenURL(string url)
         {
@@ -232,7 +229,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
+        internal readonly string header;
 
         public HeaderAttribute(string header)
         {

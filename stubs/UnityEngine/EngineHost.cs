@@ -372,10 +372,14 @@ namespace UnityEngine
         private static void StepPhysics()
         {
             List<Collider> live = new List<Collider>();
+            List<Bounds> boxes = new List<Bounds>();
             foreach (Collider c in list_colliders)
             {
                 if (Live(c))
+                {
                     live.Add(c);
+                    boxes.Add(c.bounds);
+                }
             }
             Dictionary<long, Collider[]> now = new Dictionary<long, Collider[]>();
             for (int i = 0; i < live.Count; i++)
@@ -386,10 +390,9 @@ namespace UnityEngine
                     Collider b = live[j];
                     if (!a.isTrigger && !b.isTrigger)
                         continue;
-                    if (a.gameObject == b.gameObject || Ignored(a, b))
+                    if (!boxes[i].Intersects(boxes[j]) || (object)a.gameObject == b.gameObject || Ignored(a, b))
                         continue;
-                    if (a.bounds.Intersects(b.bounds))
-                        now[PairKey(a, b)] = new Collider[] { a, b };
+                    now[PairKey(a, b)] = new Collider[] { a, b };
                 }
             }
             foreach (KeyValuePair<long, Collider[]> pair in dict_touching)

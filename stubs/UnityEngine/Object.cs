@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         internal bool b_destroyed;
 
-        public string name { get; set; }
+        internal string name { get; set; }
 
         public static bool operator ==(Object a, Object b)
         {
@@ -131,7 +131,7 @@ namespace UnityEngine
         internal bool b_keep;
         private readonly Transform t_transform;
 
-        public string tag { get; set; } = "Untagged";
+        internal string tag { get; set; } = "Untagged";
 
         public int layer { get; set; }
 

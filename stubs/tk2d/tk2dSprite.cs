@@ -119,6 +119,8 @@ public class tk2dUIItem : MonoBehaviour
         if (!IsPressed)
             return;
         IsPressed = false;
+        if (!enabled)
+            return;
         if (OnUp != null)
             OnUp();
         if (OnRelease != null)
