@@ -37,33 +37,30 @@ public static class LevelScene
         Platform("PlatformFire", 24f, GroundController.GROUND_TYPE.POSITIVE);
         Platform("PlatformIce", 30f, GroundController.GROUND_TYPE.NEGATIVE);
 
+        BuildControls(controller);
         Player player = BuildPlayer();
         controller.player_player = player;
         controller.cam_camera = BuildCamera(player, controller);
 
-        Enemy samurai = BuildEnemy("Samurai", 16f, 1f, Enemy.ENEMY_TYPE.NEUTRAL, "samurai_slash:Attack");
-        Samurai(samurai, SamuraiIA.SOLDIER_MOVEMENT_TYPE.SEARCH_PLAYER, true, 1f);
+        Samurai(BuildEnemy<SamuraiIA>("Samurai", 16f, 1f, Enemy.ENEMY_TYPE.NEUTRAL, "samurai_slash:Attack"), SamuraiIA.SOLDIER_MOVEMENT_TYPE.SEARCH_PLAYER, true, 1f);
 
-        Enemy ghost = BuildEnemy("SkullGhost", 40f, 3.5f, Enemy.ENEMY_TYPE.NEUTRAL, "skull_bite:Attack");
-        ghost.b_typeFly = true;
-        ghost.b_ignoreCharacterController = true;
-        SkullGhostIA ghostIA = ghost.gameObject.AddComponent<SkullGhostIA>();
-        ghostIA.enemy_myMaster = ghost;
+        SkullGhostIA ghostIA = BuildEnemy<SkullGhostIA>("SkullGhost", 40f, 3.5f, Enemy.ENEMY_TYPE.NEUTRAL, "skull_bite:Attack");
+        ghostIA.enemy_myMaster.b_typeFly = true;
+        ghostIA.enemy_myMaster.b_ignoreCharacterController = true;
         ghostIA.f_amplitude = 0.5f;
         ghostIA.f_bSpeed = 3f;
         ghostIA.f_xSpeed = -1.5f;
-        ghost.baseIn_input = ghostIA;
 
-        Enemy blue = BuildEnemy("BlueSamurai", 48f, 1f, Enemy.ENEMY_TYPE.NEGATIVE, "samurai_slash:Attack");
-        Samurai(blue, SamuraiIA.SOLDIER_MOVEMENT_TYPE.STAY, true, 1f);
+        Samurai(BuildEnemy<SamuraiIA>("BlueSamurai", 48f, 1f, Enemy.ENEMY_TYPE.NEGATIVE, "samurai_slash:Attack"), SamuraiIA.SOLDIER_MOVEMENT_TYPE.STAY, true, 1f);
 
-        Enemy shooter = BuildEnemy("Shooter", 56f, 1f, Enemy.ENEMY_TYPE.NEUTRAL, "shooter_fire:Shoot");
+        SamuraiIA shooterIA = BuildEnemy<SamuraiIA>("Shooter", 56f, 1f, Enemy.ENEMY_TYPE.NEUTRAL, "shooter_fire:Shoot");
+        Enemy shooter = shooterIA.enemy_myMaster;
         shooter.b_shootType = true;
         Scenes.SpriteDefinition("shooter_fire").customColliders = new tk2dSpriteColliderDefinition[]
         {
             new tk2dSpriteColliderDefinition { name = "Bullet", origin = new Vector3(1f, 0.3f, 0f) }
         };
-        Samurai(shooter, SamuraiIA.SOLDIER_MOVEMENT_TYPE.STAY, false, 2f);
+        Samurai(shooterIA, SamuraiIA.SOLDIER_MOVEMENT_TYPE.STAY, false, 2f);
         shooter.go_bulletContent = Scenes.Make("Bullets", shooter.gameObject, 0f, 0f);
         for (int i = 1; i <= 2; i++)
             shooter.list_myBullets.Add(BuildBullet("Bullet" + i, shooter.go_bulletContent));
@@ -80,7 +77,6 @@ public static class LevelScene
         DetectShake detect = Scenes.Make("ShakeDetector", null, 0f, 0f).AddComponent<DetectShake>();
         detect.controller_gameController = controller;
 
-        BuildControls(controller);
         InGameHUD hud = BuildHud(controller);
         controller.gameHud_hud = hud;
 
@@ -188,6 +184,8 @@ public static class LevelScene
         player.col_hitStomp = Hit<PlayerCollider>(flip, "Stomp", GameplayCollider.COLLIDER_TYPE.HIT_OVERHEAD, 0f, -1f, 1f, 0.6f, go, false);
         foreach (PlayerCollider hit in new PlayerCollider[] { player.col_body, player.col_hitSlash, player.col_hitDash, player.col_hitDP, player.col_hitStomp })
             hit.player_myPlayer = player;
+        foreach (PlayerCollider hit in new PlayerCollider[] { player.col_hitSlash, player.col_hitDash, player.col_hitDP, player.col_hitStomp })
+            Scenes.Hidden(hit.gameObject);
         player.tCol_frontHit = Check(flip, "FrontCheck", 0.6f, 0.3f, 0.3f, 1.2f, Scenes.Mask(C_i_groundLayer, C_i_wallLayer));
         player.tCol_wallGrab = Check(flip, "WallGrabCheck", 0.6f, 0.6f, 0.3f, 0.6f, Scenes.Mask(C_i_wallLayer));
         player.go_normalSpark = Scenes.Make("NormalSpark", flip, 1f, 0.2f);
@@ -256,12 +254,18 @@ public static class LevelScene
 
     // ------------------------------------------------ enemies
 
-    private static Enemy BuildEnemy(string name, float x, float y, Enemy.ENEMY_TYPE type, string attackFrame)
+    /// <summary>
+    /// An enemy driven by an AI of that type, which comes first so that the enemy acts on this frame's input.
+    /// </summary>
+    private static T BuildEnemy<T>(string name, float x, float y, Enemy.ENEMY_TYPE type, string attackFrame) where T : EnemyIA
     {
         GameObject go = Scenes.Make(name, null, x, y);
         go.layer = C_i_enemyLayer;
         EnemyAnimatorController animator = go.AddComponent<EnemyAnimatorController>();
+        T ia = go.AddComponent<T>();
         Enemy enemy = go.AddComponent<Enemy>();
+        ia.enemy_myMaster = enemy;
+        enemy.baseIn_input = ia;
         enemy.charController_controller = go.AddComponent<CharacterController>();
         enemy.animController_animator = animator;
         enemy.enum_enemyType = type;
@@ -280,6 +284,7 @@ public static class LevelScene
         enemy.col_hitAttack = Hit<EnemyCollider>(flip, "Attack", GameplayCollider.COLLIDER_TYPE.HIT_NORMAL, 1f, 0f, 1.2f, 1.4f, go, true);
         foreach (EnemyCollider hit in new EnemyCollider[] { enemy.col_body, enemy.col_bodyHit, enemy.col_hitAttack })
             hit.enemy_myEnemy = enemy;
+        Scenes.Hidden(enemy.col_hitAttack.gameObject);
         enemy.tCol_frontHit = Check(flip, "FrontCheck", 0.6f, 0.3f, 0.3f, 1.2f, Scenes.Mask(C_i_groundLayer, C_i_wallLayer));
 
         tk2dSprite sprite = Scenes.Sprite(go, "Sprite", "samurai_idle", 0f, 0f);
@@ -304,18 +309,16 @@ public static class LevelScene
         animator.str_hit = "hit";
         animator.str_death = "death";
         enemy.go_deathDisable = sprite.gameObject;
-        return enemy;
+        return ia;
     }
 
     /// <summary>
     /// A samurai's AI: it acts once the enemy is on camera, attacks what its attack check counts (the
     /// player's body), at most once every attackInterval seconds, or every interval without a check.
     /// </summary>
-    private static void Samurai(Enemy enemy, SamuraiIA.SOLDIER_MOVEMENT_TYPE move, bool checkAttack, float attackInterval)
+    private static void Samurai(SamuraiIA ia, SamuraiIA.SOLDIER_MOVEMENT_TYPE move, bool checkAttack, float attackInterval)
     {
-        GameObject flip = enemy.GetAnimatorController().go_flipWithSprite;
-        SamuraiIA ia = enemy.gameObject.AddComponent<SamuraiIA>();
-        ia.enemy_myMaster = enemy;
+        GameObject flip = ia.enemy_myMaster.GetAnimatorController().go_flipWithSprite;
         ia.enum_iaMoveType = move;
         ia.f_minSearchDistance = 0.5f;
         ia.b_checkAttack = checkAttack;
@@ -326,7 +329,6 @@ public static class LevelScene
         ia.tCol_checkFront = Check(flip, "WallFlipCheck", 0.6f, 0.3f, 0.3f, 1.2f, Scenes.Mask(C_i_groundLayer, C_i_wallLayer));
         ia.tCol_checkGround = Check(flip, "GroundCheck", 0.8f, -1.1f, 0.2f, 0.2f, Scenes.Mask(C_i_groundLayer));
         ia.tCol_attackCheck = Check(flip, "AttackCheck", 1f, 0f, 1.4f, 1.6f, Scenes.Mask(C_i_playerBodyLayer));
-        enemy.baseIn_input = ia;
     }
 
     private static Bullet BuildBullet(string name, GameObject content)

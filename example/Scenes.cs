@@ -156,6 +156,8 @@ public static class Scenes
         button.str_b = "rating_b";
         button.str_a = "rating_a";
         button.str_s = "rating_s";
+        foreach (string sprite in new string[] { button.str_blocked, button.str_c, button.str_b, button.str_a, button.str_s })
+            SpriteId(sprite);
         button.spr_number0 = Sprite(go, "Units", "digit_0", 0.3f, 0f);
         button.spr_number00 = Sprite(go, "Tens", "digit_0", -0.3f, 0f);
         SetDigits(button);
@@ -218,7 +220,10 @@ public static class Scenes
     internal static void SetDigits(object target)
     {
         for (int i = 0; i < 10; i++)
+        {
+            SpriteId("digit_" + i);
             target.GetType().GetField("str_" + i).SetValue(target, "digit_" + i);
+        }
     }
 
     internal static GameObject Make(string name, GameObject parent, float x, float y)
