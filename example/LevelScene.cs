@@ -94,7 +94,7 @@ public static class LevelScene
     /// </summary>
     private static Level.LEVEL_ID Next(Level.LEVEL_ID id)
     {
-        Level.LEVEL_ID[] ids = (Level.LEVEL_ID[])Enum.GetValues(typeof(Level.LEVEL_ID));
+        Level.LEVEL_ID[] ids = Scenes.LevelIds();
         int index = Array.IndexOf(ids, id);
         return ids[Math.Min(index + 1, ids.Length - 1)];
     }

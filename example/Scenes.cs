@@ -19,7 +19,7 @@ public static class Scenes
         Add("Main", BuildTitle);
         Add("Intro", BuildIntro);
         Add("LevelSelect", BuildLevelSelect);
-        foreach (Level.LEVEL_ID id in Enum.GetValues(typeof(Level.LEVEL_ID)))
+        foreach (Level.LEVEL_ID id in LevelIds())
         {
             Level.LEVEL_ID level = id;
             Add(id.ToString(), () => LevelScene.Build(level));
@@ -126,7 +126,7 @@ public static class Scenes
         select.list_parallax = Parallax(root, "Mountains", 0.3f);
 
         // Page 0 holds the tutorials, then twelve levels a page.
-        List<Level.LEVEL_ID> ids = new List<Level.LEVEL_ID>((Level.LEVEL_ID[])Enum.GetValues(typeof(Level.LEVEL_ID)));
+        Level.LEVEL_ID[] ids = LevelIds();
         for (int page = 0; page < 4; page++)
         {
             GameObject target = Make("Page" + page, root, page * 20f, 0f);
@@ -184,6 +184,16 @@ public static class Scenes
     }
 
     // ------------------------------------------------ pieces
+
+    /// <summary>
+    /// The levels in the game's order: the tutorials (below 0), then LEVEL_01 to LEVEL_36.
+    /// </summary>
+    internal static Level.LEVEL_ID[] LevelIds()
+    {
+        Level.LEVEL_ID[] ids = (Level.LEVEL_ID[])Enum.GetValues(typeof(Level.LEVEL_ID));
+        Array.Sort(ids, (a, b) => ((int)a).CompareTo((int)b));
+        return ids;
+    }
 
     /// <summary>
     /// Two layers that follow each other: when one leaves past the target on the left it goes on behind
