@@ -328,7 +328,7 @@ public static class LevelScene
         ia.b_flipOnVoidGround = true;
         ia.tCol_checkFront = Check(flip, "WallFlipCheck", 0.6f, 0.3f, 0.3f, 1.2f, Scenes.Mask(C_i_groundLayer, C_i_wallLayer));
         ia.tCol_checkGround = Check(flip, "GroundCheck", 0.8f, -1.1f, 0.2f, 0.2f, Scenes.Mask(C_i_groundLayer));
-        ia.tCol_attackCheck = Check(flip, "AttackCheck", 1f, 0f, 1.4f, 1.6f, Scenes.Mask(C_i_playerBodyLayer));
+        ia.tCol_attackCheck = Check(flip, "AttackCheck", 1f, 0f, 1.2f, 1.4f, Scenes.Mask(C_i_playerBodyLayer));
     }
 
     private static Bullet BuildBullet(string name, GameObject content)
