@@ -17,8 +17,6 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd
     {
-        internal readonly string str_adUnitId;
-        internal int i_shown;
         private bool b_loaded;
 
         public event EventHandler<EventArgs> OnAdLoaded;
@@ -28,7 +26,6 @@ namespace GoogleMobileAds.Api
 
         public InterstitialAd(string adUnitId)
         {
-            str_adUnitId = adUnitId;
         }
 
         public void LoadAd(AdRequest request)
@@ -47,7 +44,6 @@ namespace GoogleMobileAds.Api
         {
             if (!b_loaded)
                 return;
-            i_shown++;
             if (OnAdClosed != null)
                 OnAdClosed(this, EventArgs.Empty);
         }

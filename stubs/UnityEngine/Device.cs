@@ -229,11 +229,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class HeaderAttribute : Attribute
     {
-        internal readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
     }
 }
