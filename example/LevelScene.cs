@@ -4,8 +4,9 @@ using UnityEngine;
 
 /// <summary>
 /// The one layout that every level name builds: floor, a wall to grab, a platform of each polarity, a
-/// samurai, a skull ghost, a shooting enemy with its bullets, a coloured enemy, a coin, the tutorial trigger
-/// (tutorial levels), the level's end, the controls, the camera, and the HUD with its menus.
+/// samurai in each movement mode, a skull ghost, a shooting enemy with its bullets, a coloured enemy of each
+/// polarity, a coin, the tutorial triggers (tutorial levels; TUTORIAL_03 has a second step, SHAKE_KILL, before
+/// the fire samurai), the level's end, the controls, the camera, and the HUD with its menus.
 /// </summary>
 public static class LevelScene
 {
@@ -51,6 +52,8 @@ public static class LevelScene
         ghostIA.f_bSpeed = 3f;
         ghostIA.f_xSpeed = -1.5f;
 
+        Samurai(BuildEnemy<SamuraiIA>("PatrolSamurai", 30f, 3.5f, Enemy.ENEMY_TYPE.NEUTRAL, "samurai_slash:Attack"), SamuraiIA.SOLDIER_MOVEMENT_TYPE.WALL_FLIP, true, 1f);
+        Samurai(BuildEnemy<SamuraiIA>("RedSamurai", 36f, 1f, Enemy.ENEMY_TYPE.POSITIVE, "samurai_slash:Attack"), SamuraiIA.SOLDIER_MOVEMENT_TYPE.FIXED_PLAYER_RUN, true, 1f);
         Samurai(BuildEnemy<SamuraiIA>("BlueSamurai", 48f, 1f, Enemy.ENEMY_TYPE.NEGATIVE, "samurai_slash:Attack"), SamuraiIA.SOLDIER_MOVEMENT_TYPE.STAY, true, 1f);
 
         SamuraiIA shooterIA = BuildEnemy<SamuraiIA>("Shooter", 56f, 1f, Enemy.ENEMY_TYPE.NEUTRAL, "shooter_fire:Shoot");
@@ -81,12 +84,17 @@ public static class LevelScene
         controller.gameHud_hud = hud;
 
         if ((int)id < 0)
-        {
-            TutorialTrigger trigger = Scenes.Make("TutorialTrigger", null, 3f, 1f).AddComponent<TutorialTrigger>();
-            trigger.enum_step = arr_tutorialSteps[(int)id + 4];
-            trigger.player_target = player;
-            trigger.hud_inGame = hud;
-        }
+            Tutorial("TutorialTrigger", 3f, arr_tutorialSteps[(int)id + 4], player, hud);
+        if (id == Level.LEVEL_ID.TUTORIAL_03)
+            Tutorial("ShakeKillTrigger", 26f, TutorialContent.TUTORIAL_STEP.SHAKE_KILL, player, hud);
+    }
+
+    private static void Tutorial(string name, float x, TutorialContent.TUTORIAL_STEP step, Player player, InGameHUD hud)
+    {
+        TutorialTrigger trigger = Scenes.Make(name, null, x, 1f).AddComponent<TutorialTrigger>();
+        trigger.enum_step = step;
+        trigger.player_target = player;
+        trigger.hud_inGame = hud;
     }
 
     /// <summary>
@@ -371,7 +379,7 @@ public static class LevelScene
         camera.go_parallaxTarget = Scenes.Make("ParallaxTarget", go, -12f, 0f);
         controller.shakeCam_shake = Scenes.Make("Shake", go, 0f, 0f).AddComponent<Screenshake>();
 
-        GameObject background = Scenes.Make("Background", null, 0f, 4f);
+        GameObject background = Scenes.Make("Background", go, 0f, 1.5f);
         camera.enum_theme = GameplayCamera.THEME.FOREST;
         camera.go_forest = Scenes.Make("Forest", background, 0f, 0f);
         camera.go_bambu = Scenes.Make("Bambu", background, 0f, 0f);
@@ -450,6 +458,9 @@ public static class LevelScene
         hud.cliped_bar1W = Scenes.Sprite<tk2dClippedSprite>(hud.go_winHud, "Bar1", "bar", -1.5f, 1f, 1f);
         hud.cliped_bar2W = Scenes.Sprite<tk2dClippedSprite>(hud.go_winHud, "Bar2", "bar", 0f, 1f, 1f);
         hud.cliped_bar3W = Scenes.Sprite<tk2dClippedSprite>(hud.go_winHud, "Bar3", "bar", 1.5f, 1f, 1f);
+        // Empty, so the first win animates them from empty as the restart leaves them.
+        foreach (tk2dClippedSprite bar in new tk2dClippedSprite[] { hud.cliped_bar1W, hud.cliped_bar2W, hud.cliped_bar3W })
+            bar.clipTopRight = new Vector2(0f, 1f);
         hud.go_c = Scenes.Sprite(hud.go_winHud, "RatingC", "rating_c", 0f, 2.5f).gameObject;
         hud.go_b = Scenes.Hidden(Scenes.Sprite(hud.go_winHud, "RatingB", "rating_b", 0f, 2.5f).gameObject);
         hud.go_a = Scenes.Hidden(Scenes.Sprite(hud.go_winHud, "RatingA", "rating_a", 0f, 2.5f).gameObject);

@@ -110,7 +110,7 @@ public static class Scenes
         IntroController intro = root.AddComponent<IntroController>();
         intro.go_camera = Make("Camera", null, 0f, 0f);
         intro.go_parallaxTarget = Make("ParallaxTarget", intro.go_camera, -12f, 0f);
-        intro.list_parallax = Parallax(root, "Hills", 0.5f);
+        intro.list_parallax = Parallax(intro.go_camera, "Hills", 0.5f);
         intro.txt_text = Make("Text", intro.go_camera, -7f, 3f).AddComponent<tk2dTextMesh>();
         intro.ui_play = Make("Play", intro.go_camera, 0f, 0f).AddComponent<tk2dUIItem>();
         intro.spr_fade = Sprite(intro.go_camera, "Fade", "black", 0f, 0f);
@@ -123,7 +123,7 @@ public static class Scenes
         select.go_camera = Make("Camera", null, 0f, 0f);
         select.go_camera.transform.position = new Vector3(0f, 0f, -10f);
         select.f_speed = 40f;
-        select.list_parallax = Parallax(root, "Mountains", 0.3f);
+        select.list_parallax = Parallax(select.go_camera, "Mountains", 0.3f);
 
         // Page 0 holds the tutorials, then twelve levels a page.
         Level.LEVEL_ID[] ids = LevelIds();
@@ -158,8 +158,11 @@ public static class Scenes
         button.str_s = "rating_s";
         foreach (string sprite in new string[] { button.str_blocked, button.str_c, button.str_b, button.str_a, button.str_s })
             SpriteId(sprite);
+        // The digits show only for an open level: the button shows them.
         button.spr_number0 = Sprite(go, "Units", "digit_0", 0.3f, 0f);
         button.spr_number00 = Sprite(go, "Tens", "digit_0", -0.3f, 0f);
+        Hidden(button.spr_number0.gameObject);
+        Hidden(button.spr_number00.gameObject);
         SetDigits(button);
     }
 
@@ -197,7 +200,7 @@ public static class Scenes
 
     /// <summary>
     /// Two layers that follow each other: when one leaves past the target on the left it goes on behind
-    /// the other.
+    /// the other. They ride with their camera (parent), which the game moves them against.
     /// </summary>
     internal static List<ParallaxElement> Parallax(GameObject parent, string name, float speed)
     {

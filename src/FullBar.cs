@@ -77,25 +77,23 @@ public class FullBar : MonoBehaviour
         b_enable = enable;
         go_content.SetActive(enable);
 
-        // Each enable restarts the pulse from white and paints the bars straight away, so no
-        // colour left over from an earlier run appears for a frame.
-        if (b_enable)
-        {
-            //reset everything
-            f_factor = 0f;
-            v3_startColor = v3_originalColor;
-            v3_targetColor.x = color_targetColor.r;
-            v3_targetColor.y = color_targetColor.g;
-            v3_targetColor.z = color_targetColor.b;
+        // Each call restarts the pulse from white and paints the bars straight away, so the bars
+        // are left white when the effect is turned off, and no colour left over from an earlier run
+        // appears for a frame when it is turned on.
+        //reset everything
+        f_factor = 0f;
+        v3_startColor = v3_originalColor;
+        v3_targetColor.x = color_targetColor.r;
+        v3_targetColor.y = color_targetColor.g;
+        v3_targetColor.z = color_targetColor.b;
 
-            color_currentColor.r = v3_originalColor.x;
-            color_currentColor.g = v3_originalColor.y;
-            color_currentColor.b = v3_originalColor.z;
+        color_currentColor.r = v3_originalColor.x;
+        color_currentColor.g = v3_originalColor.y;
+        color_currentColor.b = v3_originalColor.z;
 
-            cliped_bar1.color = color_currentColor;
-            cliped_bar2.color = color_currentColor;
-            cliped_bar3.color = color_currentColor;
-        }
+        cliped_bar1.color = color_currentColor;
+        cliped_bar2.color = color_currentColor;
+        cliped_bar3.color = color_currentColor;
     }
 
     public bool IsEnabled()

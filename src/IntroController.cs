@@ -157,10 +157,11 @@ public class IntroController : MonoBehaviour
         }
 
         // Stops the typing coroutine and any fade running in this component, so the full text can
-        // replace the partial text at once.
+        // replace the partial text at once; an opening fade stopped half way is hidden, as at its end.
         StopAllCoroutines();
         if (!b_textCompleted)
         {
+            spr_fade.gameObject.SetActive(false);
             txt_text.text = str_text;
             b_textCompleted = true;
         }

@@ -40,6 +40,10 @@ public class Screenshake : MonoBehaviour
 
         while (f_currentShakeTime > 0f)
         {
+            // The shake holds its offset while paused, as the other effects do.
+            while (GameController.IsPaused())
+                yield return null;
+
             // up and down around the start position, alternating each frame
             this.transform.localPosition = v3_startPosition + new Vector3(0f, f_side * f_amplitude, 0f);
             f_side = -f_side;

@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Swipe control: one finger is followed. A swipe picks one action (up: jump, down: stomp,
-/// sideways: dash, up and sideways: dragon punch) that is held until the finger lifts; a finger
-/// held still runs toward its half of the screen; a quick tap attacks.
+/// sideways: dash, up and sideways: dragon punch) that is held, with the side the swipe leans to,
+/// until the finger lifts; a finger held still runs toward its half of the screen; a quick tap
+/// attacks.
 /// </summary>
 public class SwipeInput : BaseInput
 {
@@ -31,6 +32,7 @@ public class SwipeInput : BaseInput
     private Vector2 v2_originTouchPosition;
     private float f_touchTime;
     private SWIPE_ACTION enum_action;
+    private float f_swipeSide;
 
     // -----------------------------------------------------
 
@@ -114,9 +116,25 @@ public class SwipeInput : BaseInput
 
         // Only the first swipe of a touch counts; it is also read on the lifting frame, so a quick
         // flick still acts.
+        bool b_newSwipe = false;
         if (enum_action == SWIPE_ACTION.NONE)
         {
             enum_action = GetSwipeAction();
+            b_newSwipe = enum_action != SWIPE_ACTION.NONE;
+        }
+
+        // The side a swipe leans to is held with its action, as a side key with a button. On the
+        // frame the swipe is seen only the side is held, so the ninja turns before the move starts,
+        // as with the side key held first; a flick lifted on that frame acts at once.
+        if (enum_action != SWIPE_ACTION.NONE)
+        {
+            GenericInput.LeftHolding = f_swipeSide < 0f;
+            GenericInput.RightHolding = f_swipeSide > 0f;
+
+            if (b_newSwipe && f_swipeSide != 0f && touch_currentTouch.phase != TouchPhase.Ended)
+            {
+                return;
+            }
         }
 
         switch (enum_action)
@@ -174,6 +192,7 @@ public class SwipeInput : BaseInput
     private SWIPE_ACTION GetSwipeAction()
     {
         Vector2 v2_difference = touch_currentTouch.position - v2_originTouchPosition;
+        f_swipeSide = v2_difference.x;
 
         if (v2_difference.magnitude <= f_minFactorToAction)
         {

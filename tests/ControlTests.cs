@@ -19,7 +19,7 @@ public class ControlTests
     // Out of every camera's sight, so they never wake.
     private static void MoveEnemiesAway()
     {
-        foreach (string name in new[] { "Samurai", "SkullGhost", "BlueSamurai", "Shooter" })
+        foreach (string name in new[] { "Samurai", "SkullGhost", "PatrolSamurai", "RedSamurai", "BlueSamurai", "Shooter" })
             Play.Find<Enemy>(name).transform.position = new Vector3(200f, 1f, 0f);
     }
 
@@ -104,6 +104,37 @@ public class ControlTests
         // 30 pixels is no swipe: the finger held runs
         play.Run("touch 640 300", "drag 670 300", "wait 0.3");
         Assert.Equal(Player.PLAYER_STATE.RUN, Ninja().GetPlayerState());
+    }
+
+    [Fact]
+    public void ASwipesSideTurnsTheNinjaBeforeItsDashOrUppercut()
+    {
+        Play play = new Play().Level("LEVEL_01", SWIPE);
+        Assert.True(Ninja().OrientationIsRight);
+
+        play.Run("touch 640 300", "drag 540 310", "wait 0.1");
+        Assert.Equal(Player.PLAYER_STATE.ATTACK_DASH, Ninja().GetPlayerState());
+        Assert.False(Ninja().OrientationIsRight);
+        Assert.True(Ninja().transform.position.x < -1f);
+
+        play.Run("lift", "wait 1", "touch 1000 300", "wait 0.3", "lift");
+        Assert.True(Ninja().OrientationIsRight);
+        play.Run("touch 640 300", "drag 560 420", "wait 0.1");
+        Assert.Equal(Player.PLAYER_STATE.ATTACK_DP, Ninja().GetPlayerState());
+        Assert.False(Ninja().OrientationIsRight);
+    }
+
+    [Fact]
+    public void AnUpwardSwipeLeaningAwayFromAGrabbedWallWallJumps()
+    {
+        Play play = new Play().Level("LEVEL_01", SWIPE);
+        play.Run("touch 200 300", "wait 1.5", "lift", "touch 640 300", "drag 560 420", "wait 0.5", "lift", "wait 0.3");
+        Assert.Equal(Player.PLAYER_STATE.WALL_GRAB, Ninja().GetPlayerState());
+        Vector3 grab = Ninja().transform.position;
+
+        play.Run("touch 640 300", "drag 680 420", "wait 0.2");
+        Assert.Equal(Player.PLAYER_STATE.JUMP, Ninja().GetPlayerState());
+        Assert.True(Ninja().transform.position.x > grab.x + 0.5f && Ninja().transform.position.y > grab.y + 0.5f);
     }
 
     [Fact]

@@ -48,11 +48,13 @@ public class FadeTests
     }
 
     [Fact]
-    public void AFadeStoppedHalfWayStopsCountingAtItsPlannedEnd()
+    public void ATapDuringTheIntrosOpeningFadeClearsTheScreenAndTheFadeStopsCountingAtItsPlannedEnd()
     {
         Play play = new Play().Start("Intro");
         play.Run("wait 0.5", "click IntroController.Finish");
         Assert.True(StaticMethods.InFade());
+        Assert.False(Play.Shown(Play.Find<IntroController>().spr_fade.gameObject));
+        Assert.EndsWith("REVENGE!", Play.Find<IntroController>().txt_text.text);
 
         play.Run("wait 0.6");
         Assert.False(StaticMethods.InFade());

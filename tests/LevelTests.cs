@@ -181,6 +181,89 @@ public class LevelTests
     }
 
     [Fact]
+    public void AShakeHoldsItsOffsetWhileTheGameIsPaused()
+    {
+        Play play = new Play().Level("LEVEL_01", GameController.CONTROL_TYPE.BUTTONS);
+        Transform shake = Play.Find<Screenshake>("Shake").transform;
+
+        Game().ShakeCam();
+        play.Run("wait 0.1", "click InGameHUD.PauseGame");
+        Vector3 offset = shake.localPosition;
+        Assert.NotEqual(Vector3.zero, offset);
+        play.Run("wait 1");
+        Assert.Equal(offset, shake.localPosition);
+
+        play.Run("click InGameHUD.ReturnToGame", "wait 0.1");
+        Assert.NotEqual(Vector3.zero, shake.localPosition);
+        play.Run("wait 0.5");
+        Assert.Equal(Vector3.zero, shake.localPosition);
+    }
+
+    [Fact]
+    public void AHitTakenAfterTheFullBarPulsesLeavesTheBarsWhite()
+    {
+        Play play = new Play().Level("LEVEL_01", GameController.CONTROL_TYPE.BUTTONS);
+        while (Game().GetCurrentBarValue() < 1f)
+            Game().GetItem();
+        play.Run("wait 0.3");
+        Assert.True(Hud().fb_fullBar.IsEnabled());
+        Assert.True(Hud().cliped_bar1.color.g < 0.9f);
+
+        Put(Play.Find<Enemy>("Samurai"), 7f, 1f);
+        for (int i = 0; i < 4 * 60 && Ninja().GetLives() == 3; i++)
+            play.Wait(Session.C_f_frameTime);
+        play.Run("wait 0.1");
+        Assert.False(Hud().fb_fullBar.IsEnabled());
+        foreach (tk2dClippedSprite bar in new[] { Hud().cliped_bar1, Hud().cliped_bar2, Hud().cliped_bar3 })
+            Assert.True(bar.color.r == 1f && bar.color.g == 1f && bar.color.b == 1f, bar.color.ToString());
+    }
+
+    [Fact]
+    public void ABulletSentIntoTheNinjaRightInFrontOfTheShooterHurtsIt()
+    {
+        Play play = new Play().Level("LEVEL_01", GameController.CONTROL_TYPE.BUTTONS);
+        Put(Play.Find<Enemy>("Shooter"), 1.5f, 1f);
+
+        for (int i = 0; i < 3 * 60 && Ninja().GetLives() == 3; i++)
+            play.Wait(Session.C_f_frameTime);
+        Assert.Equal(2, Ninja().GetLives());
+        Assert.True(Play.Shown(Play.Find<Bullet>("Bullet1").gameObject));
+    }
+
+    [Fact]
+    public void TheShakeKillStepTurnsFireOnForTheFireSamuraiThatRunsAtTheNinja()
+    {
+        Play play = new Play().Level("TUTORIAL_03", GameController.CONTROL_TYPE.BUTTONS);
+        Put(Play.Find<Enemy>("Samurai"), 200f, 1f);
+        play.Run("hold right", "wait 1", "release right", "shake");
+        Assert.False(GameController.IsPositive());
+
+        Put(Ninja(), 25f, 1f);
+        play.Run("hold right", "wait 0.5", "release right");
+        Assert.True(GameController.IsPaused());
+        Assert.Equal(TutorialContent.TUTORIAL_STEP.SHAKE_KILL, Hud().tutorial_tutorialContent.GetCurrentTutorialStep());
+        play.Run("click InGameHUD.CloseTutorial");
+        Assert.True(GameController.IsPositive());
+
+        // The patrol turns at the ends of its platform; the fire samurai runs left at the ninja.
+        Enemy patrol = Play.Find<Enemy>("PatrolSamurai");
+        Enemy red = Play.Find<Enemy>("RedSamurai");
+        play.Run("hold right", "wait 0.5", "release right");
+        bool turned = false;
+        for (int i = 0; i < 3 * 60 && red.transform.position.x - Ninja().transform.position.x > 2.6f; i++)
+        {
+            play.Wait(Session.C_f_frameTime);
+            turned |= patrol.OrientationIsRight;
+        }
+        Assert.True(turned);
+        Assert.Equal(3.5f, patrol.transform.position.y, 2);
+        Assert.Equal(Enemy.ENEMY_STATE.RUN, red.GetEnemyState());
+        play.Run("hold attack", "wait 0.1", "release attack", "wait 0.3");
+        Assert.Equal(Enemy.ENEMY_STATE.DEATH, red.GetEnemyState());
+        Assert.Equal(3, Ninja().GetLives());
+    }
+
+    [Fact]
     public void AJoltOnTheShakeTutorialClosesIt()
     {
         Play play = new Play().Level("TUTORIAL_03", GameController.CONTROL_TYPE.BUTTONS);

@@ -102,15 +102,13 @@ namespace UnityEngine
         // ------------------------------------------------ frames
 
         /// <summary>
-        /// One frame: trigger events, Start of new behaviours, Update, coroutines, LateUpdate, then a pending scene load.
+        /// One frame: Start of new behaviours, trigger events, Update, coroutines, LateUpdate, then a pending scene load.
         /// </summary>
         internal static void Step(float deltaTime)
         {
             i_frame++;
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
-
-            StepPhysics();
 
             foreach (MonoBehaviour mb in list_behaviours.ToArray())
             {
@@ -122,6 +120,8 @@ namespace UnityEngine
                         StartCoroutine(mb, routine);
                 }
             }
+
+            StepPhysics();
 
             foreach (MonoBehaviour mb in list_behaviours.ToArray())
             {
