@@ -97,6 +97,7 @@ public class EndingController : MonoBehaviour
         }
 
         //all text is compreenhsible
+        b_authorizeCompletText = false;
         go_rating.SetActive(true);
         go_goToMain.SetActive(true);
     }

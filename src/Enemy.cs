@@ -720,7 +720,7 @@ public class Enemy : DynamicObject
         f_jumpMaxTime = 0;
         f_currentTimeToEnableControlInJump = 0;
 
-        // Die and Reset both set detectCollisions to true.
+        // Die turns detectCollisions off; Reset turns it back on.
         GetCharacterController().detectCollisions = true;
         SetEnemyState(ENEMY_STATE.IDLE);
         b_enableAttack = false;
@@ -746,7 +746,7 @@ public class Enemy : DynamicObject
         // State first, so the next Update skips movement and turns colliders off.
         SetEnemyState(ENEMY_STATE.DEATH);
         GetAnimatorController().PlayDeathParticles();
-        GetCharacterController().detectCollisions = true;
+        GetCharacterController().detectCollisions = false;
 
         if (GetInput() is EnemyIA)
         {

@@ -291,6 +291,8 @@ public class GameController : MonoBehaviour
         {
             player_player.baseIn_input = this.baseIn_buttons;
 
+            baseIn_buttons.gameObject.SetActive(true);
+
             baseIn_swipe.gameObject.SetActive(false);
 
             baseIn_keyboard.gameObject.SetActive(false);
@@ -298,6 +300,8 @@ public class GameController : MonoBehaviour
         else if (Save.GetControllerType() == CONTROL_TYPE.SWIPE)
         {
             player_player.baseIn_input = this.baseIn_swipe;
+
+            baseIn_swipe.gameObject.SetActive(true);
 
             baseIn_buttons.gameObject.SetActive(false);
 

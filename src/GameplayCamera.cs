@@ -154,7 +154,7 @@ public class GameplayCamera : MonoBehaviour
 
         // ignore miniscule differences
 
-        if ((currentPosition-targetPosition).magnitude < f_ignoreMargin)
+        if ((currentPosition-(targetPosition + v3_displacement)).magnitude < f_ignoreMargin)
         {
             nextPosition = this.transform.position;
         }

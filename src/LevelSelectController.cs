@@ -159,7 +159,7 @@ public class LevelSelectController : MonoBehaviour
 
     public void GoToTitle()
     {
-        if (StaticMethods.InFade() || b_goToLevel || b_inTransition || b_authorizeGlobalTransition == false)
+        if (StaticMethods.InFade() || b_goToLevel || b_inTransition || b_selectedLevel || b_authorizeGlobalTransition == false)
         {
             return;
         }
@@ -173,8 +173,8 @@ public class LevelSelectController : MonoBehaviour
 
     IEnumerator GoToTitleCoroutine()
     {
-        // Reuses b_goToLevel as a "leaving" lock that blocks Update, Next and both Previous
-        // methods.
+        // Reuses b_goToLevel as a "leaving" lock that blocks Update, Next, both Previous methods
+        // and GoToPlay.
         b_goToLevel = true;
 
         // Marks the next scene as coming from a menu so the title music is not restarted.
@@ -188,7 +188,7 @@ public class LevelSelectController : MonoBehaviour
 
     public void GoToPlay(Level.LEVEL_ID levelId)
     {
-        if (StaticMethods.InFade() || b_inTransition || b_selectedLevel || b_authorizeGlobalTransition == false)
+        if (StaticMethods.InFade() || b_inTransition || b_selectedLevel || b_goToLevel || b_authorizeGlobalTransition == false)
         {
             return;
         }

@@ -12,14 +12,14 @@ public class ParallaxElement : MonoBehaviour {
     public float f_speedX = 1.0f;
     public float f_speedY = 1.0f;
 
-    private Vector2 v2_startPosition;
+    private Vector3 v3_startPosition;
 
 	void Start () {
-        v2_startPosition = this.transform.position;
+        v3_startPosition = this.transform.position;
 	}
 
     public void Restart() {
-        this.transform.position = v2_startPosition;
+        this.transform.position = v3_startPosition;
     }
 
     /// <summary>

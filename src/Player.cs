@@ -1334,7 +1334,7 @@ public class Player : DynamicObject
 
 		SetPlayerState( PLAYER_STATE.DEATH );
 		GetAnimatorController().PlayDeathParticles();
-		GetCharacterController().detectCollisions = true;
+		GetCharacterController().detectCollisions = false;
 		GetAnimatorController().UpdateAnimations();
 
 		if(gameCont_controller != null)

@@ -127,6 +127,7 @@ public class Save : MonoBehaviour {
                             if (int.Parse(data[1]) < (int)level.enum_rating) {
                                 data[1] = ((int)level.enum_rating).ToString();
                             }
+                            data[2] = s_unlock;
                         }
 
                         //Cria a string

@@ -70,8 +70,8 @@ public class TitleScreenController : MonoBehaviour
         enum_currentLanguage = Save.GetCurrentLanguage();
         UpdateLocalizedObs();
 
-        // Saved on every visit, so the first tutorial is always unlocked; this also overwrites its
-        // stored rating with NONE.
+        // Saved on every visit, so the first tutorial is always unlocked; SaveLevel keeps a better
+        // stored rating.
         Save.SaveLevel(new Level()
         {
             enum_id = Level.LEVEL_ID.TUTORIAL_01,

@@ -121,8 +121,9 @@ public class TutorialContent : MonoBehaviour
 
     public void CloseTutorial()
     {
-        // Skip is hidden, but a running timer can still show it again after closing.
+        // Skip is hidden and its timer stopped, so it cannot show again after closing.
         enum_currentDisplayedStep = TUTORIAL_STEP.NONE;
+        f_currentTimeToShowSkipButton = 0;
         HideAllNinja();
         HideAllButtons();
         HideAllSwipe();

@@ -53,6 +53,11 @@ public class AttackTests
 
         play.Run("release attack", "wait 0.2");
         Assert.Equal(Player.PLAYER_STATE.IDLE, player.GetPlayerState());
+
+        // The dead samurai's body no longer holds the ninja up.
+        player.transform.position = new Vector3(2.05f, 4f, 0f);
+        play.Wait(1f);
+        Assert.Equal(1f, player.transform.position.y, 2);
     }
 
     [Fact]

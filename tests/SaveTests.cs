@@ -16,5 +16,9 @@ public class SaveTests
 
         Save.SaveLevel(new Level { enum_id = Level.LEVEL_ID.LEVEL_03, enum_rating = Level.RATING.S, b_unlocked = true });
         Assert.Equal(Level.RATING.S, Save.GetSavedLevel(Level.LEVEL_ID.LEVEL_03).enum_rating);
+
+        Save.SaveLevel(new Level { enum_id = Level.LEVEL_ID.LEVEL_04, enum_rating = Level.RATING.NONE, b_unlocked = false });
+        Save.SaveLevel(new Level { enum_id = Level.LEVEL_ID.LEVEL_04, enum_rating = Level.RATING.NONE, b_unlocked = true });
+        Assert.True(Save.GetSavedLevel(Level.LEVEL_ID.LEVEL_04).b_unlocked);
     }
 }

@@ -285,6 +285,16 @@ public class ScreenTests
     }
 
     [Fact]
+    public void TheEndingsTextTypedToItsEndIsNotCompletedAgainDuringTheFadeToMain()
+    {
+        Play play = new Play().Start("Ending");
+        EndingController ending = Play.Find<EndingController>();
+        play.Run("wait 28", "click EndingController.Finish", "wait 0.3", "click EndingController.CompleteText", "wait 1");
+        Assert.False(Play.Shown(ending.go_rating) || Play.Shown(ending.go_goToMain));
+        Assert.Contains("scene Main", play.output.ToString());
+    }
+
+    [Fact]
     public void WinningTheLastMissionLeadsToTheEnding()
     {
         Play play = new Play().Level("LEVEL_36", GameController.CONTROL_TYPE.SWIPE);
