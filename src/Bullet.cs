@@ -88,7 +88,7 @@ public class Bullet : DynamicObject
 
             // Each step is velocity times frame time times 25. With x speed 2, facing left, at
             // 0.02 s, the bullet moves -1 unit.
-            this.transform.Translate(this.GetCurrentVelocity() * this.GetFrameTime() * 25);
+            this.transform.Translate(this.GetCurrentVelocity() * this.GetFrameTime() * GlobalInfo.C_f_worldScale);
             this.ChangeOrientation();
 
             this.f_currentLifeTime -= this.GetFrameTime();

@@ -325,7 +325,7 @@ public class Enemy : DynamicObject
         {
             // Velocity is scaled by frame time and a fixed factor of 25; e.g. X velocity 2 at 0.02
             // s moves 1 unit.
-            GetCharacterController().Move(GetCurrentVelocity() * GetFrameTime() * 25f);
+            GetCharacterController().Move(GetCurrentVelocity() * GetFrameTime() * GlobalInfo.C_f_worldScale);
         }
 
         // Facing is locked while hit, dead or attacking so a slash or death plays facing the same
@@ -448,7 +448,7 @@ public class Enemy : DynamicObject
         {
             // Small downward push while grounded keeps CharacterController.isGrounded true next
             // frame.
-            yVelocity = (-10 * f_weight) * GetFrameTime();
+            yVelocity = (-GlobalInfo.C_f_gravity * f_weight) * GetFrameTime();
             SetJumpPower(0, 0);
         }
         else
@@ -471,14 +471,14 @@ public class Enemy : DynamicObject
                 {
                     SetJumpPower(0, 0);
 
-                    float finalY = GetCurrentVelocity().y - (Mathf.Abs(10 * f_weight) * GetFrameTime());
+                    float finalY = GetCurrentVelocity().y - (Mathf.Abs(GlobalInfo.C_f_gravity * f_weight) * GetFrameTime());
                     finalY = Mathf.Clamp(finalY, f_fallenVelocityLimit, Mathf.Infinity);
                     yVelocity = finalY;
                 }
             }
             else
             {
-                float finalY = GetCurrentVelocity().y - (Mathf.Abs(10 * f_weight) * GetFrameTime());
+                float finalY = GetCurrentVelocity().y - (Mathf.Abs(GlobalInfo.C_f_gravity * f_weight) * GetFrameTime());
                 finalY = Mathf.Clamp(finalY, f_fallenVelocityLimit, Mathf.Infinity);
                 yVelocity = finalY;
             }

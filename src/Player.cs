@@ -445,7 +445,7 @@ public class Player : DynamicObject
 		// Velocity is in units per frame-time tick scaled by 25, so a velocity x of 2 at 0.02 s
 		// moves 2 * 0.02 * 25 = 1 unit this frame. Tuned speeds in the inspector all assume this
 		// factor.
-		GetCharacterController().Move( GetCurrentVelocity() * GetFrameTime() * 25 );
+		GetCharacterController().Move( GetCurrentVelocity() * GetFrameTime() * GlobalInfo.C_f_worldScale );
 
 		// The body is kept on the z = 0 plane after every move so the CharacterController cannot
 		// drift in depth on sloped or angled colliders.
@@ -651,7 +651,7 @@ public class Player : DynamicObject
 		}
 		else if( GetPlayerState() == PLAYER_STATE.ATTACK_STOMP )
 		{
-			float temp = GetCurrentVelocity().y - Mathf.Abs( 10 * f_weight ) * GetFrameTime();
+			float temp = GetCurrentVelocity().y - Mathf.Abs( GlobalInfo.C_f_gravity * f_weight ) * GetFrameTime();
 			// The clamp is a lower bound, so f_stompMaxFallingVelocity is expected to be negative
 			// and is the fastest downward speed of a stomp.
 			y = Mathf.Clamp( temp, f_stompMaxFallingVelocity , float.PositiveInfinity );
@@ -677,7 +677,7 @@ public class Player : DynamicObject
 		{
 			// A small downward speed is kept on the ground so the controller keeps reporting
 			// isGrounded.
-			y = -10 * f_weight * GetFrameTime();
+			y = -GlobalInfo.C_f_gravity * f_weight * GetFrameTime();
 			SetJumpPower( 0, 0 );
 		}
 		else
@@ -709,7 +709,7 @@ public class Player : DynamicObject
 						SetCurrentYVelocity( f_cancelSpeed );
 					}
 
-					float temp = GetCurrentVelocity().y - Mathf.Abs( 10 * f_weight ) * GetFrameTime();
+					float temp = GetCurrentVelocity().y - Mathf.Abs( GlobalInfo.C_f_gravity * f_weight ) * GetFrameTime();
 					// Gravity is 10 * |f_weight| per second. f_fallenSpeedLimit, expected
 					// negative, caps the fall speed.
 					temp = Mathf.Clamp( temp, f_fallenSpeedLimit, float.PositiveInfinity );
@@ -719,7 +719,7 @@ public class Player : DynamicObject
 			}
 			else
 			{
-				float temp = GetCurrentVelocity().y - Mathf.Abs( 10 * f_weight ) * GetFrameTime();
+				float temp = GetCurrentVelocity().y - Mathf.Abs( GlobalInfo.C_f_gravity * f_weight ) * GetFrameTime();
 				temp = Mathf.Clamp( temp, f_fallenSpeedLimit, float.PositiveInfinity );
 
 				y = temp;

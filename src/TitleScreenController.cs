@@ -86,10 +86,9 @@ public class TitleScreenController : MonoBehaviour
 
     public void ChangeLanguage()
     {
-        // Wraps after two values, so only the first two LANGUAGE entries are reachable; a third
-        // language means changing this 2.
+        // Steps through the languages before TOTAL and wraps back to the first.
         int next = (int)enum_currentLanguage + 1;
-        if (next >= 2)
+        if (next >= (int)Save.LANGUAGE.TOTAL)
         {
             next = 0;
         }
