@@ -53,7 +53,6 @@ public class AuthorizeAnimation {
         if (data == null || string.IsNullOrEmpty(name))
             return null;
 
-        tk2dSpriteDefinition def = data.GetSpriteDefinition(name);
-        return def;
+        return data.GetSpriteDefinition(name);
     }
 }

@@ -839,7 +839,7 @@ public class InGameHUD : MonoBehaviour
         }
         ShowHud(IN_GAME_HUD.TUTORIAL);
         // The tutorial content receives true when the saved control type is swipe.
-        tutorial_tutorialContent.ShowTutorial(step, Save.GetControllerType() == GameController.CONTROL_TYPE.SWIPE ? true : false);
+        tutorial_tutorialContent.ShowTutorial(step, Save.GetControllerType() == GameController.CONTROL_TYPE.SWIPE);
         // The game is paused after the tutorial panel is shown. This hides the gameplay panel,
         // which Update does not touch while paused.
         GameController.PauseGame(true);

@@ -284,7 +284,7 @@ public class Player : DynamicObject
 	{
 		// Invulnerability lasts while the timer is above zero. LifeProcessor counts it down and
 		// floors it at zero.
-		return f_currentInvulnerabilityTime > 0 ? true : false;
+		return f_currentInvulnerabilityTime > 0;
 	}
 
 	public bool InAttack()
@@ -569,7 +569,6 @@ public class Player : DynamicObject
 		}
 		else if( IsGrounded )
 		{
-			PLAYER_STATE state = GetPlayerState();
 			x = f_runXSpeed * orientationMultiplier;
 
 			if( !( inp.LeftHolding || inp.RightHolding ) )
@@ -626,7 +625,6 @@ public class Player : DynamicObject
 	public void CalcY()
 	{
 		float y = 0;
-		GamePlayInputs inp = GetInput().GenericInput;
 
 		if( GetPlayerState() == PLAYER_STATE.ATTACK_DASH )
 		{
@@ -1051,13 +1049,12 @@ public class Player : DynamicObject
 		WallGrabHit = tCol_wallGrab.GetValidContact();
 		if( WallGrabHit )
 		{
-			Vector2 orig = GetPosition();
 			Bounds bNds = tCol_wallGrab.GetLastCollider().bounds;
 
 			WallGrabHitContactPoint = GetContactPoint(GetPosition(), bNds);
 
 			// This is true when the wall centre is to the right of the player.
-			b_wallSide = ( GetPosition().x < bNds.center.x ) ? true : false;
+			b_wallSide = GetPosition().x < bNds.center.x;
 		}
 	}
 
@@ -1074,7 +1071,6 @@ public class Player : DynamicObject
 		FrontHit = tCol_frontHit.GetValidContact();
 		if( FrontHit )
 		{
-			Vector2 orig = GetPosition();
 			Bounds bNds = tCol_frontHit.GetLastCollider().bounds;
 
 			FrontHitContactPoint = GetContactPoint( GetPosition(), bNds );

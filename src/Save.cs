@@ -10,9 +10,8 @@ public class Save : MonoBehaviour {
     }
 
     static public LANGUAGE GetCurrentLanguage() {
-        // A missing key gives -1, which is LANGUAGE.NONE.
-        LANGUAGE lang = (LANGUAGE)PlayerPrefs.GetInt("DeviceLanguage", (int)-1);
-        return lang;
+        // A missing key gives LANGUAGE.NONE.
+        return (LANGUAGE)PlayerPrefs.GetInt("DeviceLanguage", (int)LANGUAGE.NONE);
     }
 
     static public void SetCurrentLanguage(LANGUAGE devLang) {
@@ -25,7 +24,7 @@ public class Save : MonoBehaviour {
     static public bool GetSFXEnable() {
         int sfx = PlayerPrefs.GetInt("SFX", 1);
         // A missing key counts as on, so sound starts enabled on a new install.
-        return sfx > 0 ? true : false;
+        return sfx > 0;
     }
 
     static public void SetSFXEnable(bool enable) {
@@ -41,7 +40,7 @@ public class Save : MonoBehaviour {
     //BGM
     static public bool GetBGMEnable() {
         int bgm = PlayerPrefs.GetInt("BGM", 1);
-        return bgm > 0 ? true : false;
+        return bgm > 0;
     }
 
     static public void SetBGMEnable(bool enable) {
@@ -56,7 +55,7 @@ public class Save : MonoBehaviour {
     //VIBRATION
     static public bool GetVibrationEnable() {
         int vibr = PlayerPrefs.GetInt("Vibration", 1);
-        return vibr > 0 ? true : false;
+        return vibr > 0;
     }
 
     static public void SetVibrationEnable(bool enable) {
@@ -69,8 +68,7 @@ public class Save : MonoBehaviour {
     static public GameController.CONTROL_TYPE GetControllerType() {
         // Only the stored value 1 means swipe; any other stored value means buttons, and a missing
         // key means swipe.
-        GameController.CONTROL_TYPE cont = (PlayerPrefs.GetInt("SwipeControl", 1) == 1 ? GameController.CONTROL_TYPE.SWIPE : GameController.CONTROL_TYPE.BUTTONS);
-        return cont;
+        return PlayerPrefs.GetInt("SwipeControl", 1) == 1 ? GameController.CONTROL_TYPE.SWIPE : GameController.CONTROL_TYPE.BUTTONS;
     }
 
     static public void SetControllerType(GameController.CONTROL_TYPE type) {
@@ -82,7 +80,7 @@ public class Save : MonoBehaviour {
     //FIRST GAME
     static public bool GetFirstGame() {
         int currentGameState = PlayerPrefs.GetInt("First", 1);
-        return currentGameState > 0 ? true : false;
+        return currentGameState > 0;
     }
 
     static public void SetFirstGame(bool enable) {
@@ -183,7 +181,7 @@ public class Save : MonoBehaviour {
                 Level lvl = new Level();
                 lvl.enum_id = (Level.LEVEL_ID)int.Parse(data[0]);
                 lvl.enum_rating = (Level.RATING)int.Parse(data[1]);
-                lvl.b_unlocked = data[2] == "1" ? true : false;
+                lvl.b_unlocked = data[2] == "1";
                 ls_return.Add(lvl);
             }
         }
@@ -221,7 +219,7 @@ public class Save : MonoBehaviour {
             if (data.Length == 3 && int.Parse(data[0]) == (int)id) {
                 lvl.enum_id = (Level.LEVEL_ID)int.Parse(data[0]);
                 lvl.enum_rating = (Level.RATING)int.Parse(data[1]);
-                lvl.b_unlocked = data[2] == "1" ? true : false;
+                lvl.b_unlocked = data[2] == "1";
                 return lvl;
             }
         }
