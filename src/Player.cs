@@ -1049,12 +1049,12 @@ public class Player : DynamicObject
 		WallGrabHit = tCol_wallGrab.GetValidContact();
 		if( WallGrabHit )
 		{
-			Bounds bNds = tCol_wallGrab.GetLastCollider().bounds;
+			Bounds colliderBounds = tCol_wallGrab.GetLastCollider().bounds;
 
-			WallGrabHitContactPoint = GetContactPoint(GetPosition(), bNds);
+			WallGrabHitContactPoint = GetContactPoint(GetPosition(), colliderBounds);
 
 			// This is true when the wall centre is to the right of the player.
-			b_wallSide = GetPosition().x < bNds.center.x;
+			b_wallSide = GetPosition().x < colliderBounds.center.x;
 		}
 	}
 
@@ -1071,9 +1071,9 @@ public class Player : DynamicObject
 		FrontHit = tCol_frontHit.GetValidContact();
 		if( FrontHit )
 		{
-			Bounds bNds = tCol_frontHit.GetLastCollider().bounds;
+			Bounds colliderBounds = tCol_frontHit.GetLastCollider().bounds;
 
-			FrontHitContactPoint = GetContactPoint( GetPosition(), bNds );
+			FrontHitContactPoint = GetContactPoint( GetPosition(), colliderBounds );
 		}
 	}
 
